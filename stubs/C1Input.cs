@@ -27,10 +27,10 @@ namespace C1.Win.C1Input
             IncludeMax = includeMax;
         }
 
-        public object MinValue { get; set; }
-        public object MaxValue { get; set; }
-        public bool IncludeMin { get; set; }
-        public bool IncludeMax { get; set; }
+        public object MinValue { get; }
+        public object MaxValue { get; }
+        public bool IncludeMin { get; }
+        public bool IncludeMax { get; }
 
         internal bool Contains(decimal value)
         {
@@ -77,20 +77,20 @@ namespace C1.Win.C1Input
         /// <summary>.NET format string used when FormatType is CustomFormat.</summary>
         public string CustomFormat
         {
-            get { return customFormat; }
+            get => customFormat;
             set { customFormat = value; ShowValue(); }
         }
 
         public FormatTypeEnum FormatType
         {
-            get { return formatType; }
+            get => formatType;
             set { formatType = value; ShowValue(); }
         }
 
         /// <summary>The number, converted to DataType; DBNull or null when empty.</summary>
         public object Value
         {
-            get { return value; }
+            get => value;
             set
             {
                 object number = value == null || value is DBNull
@@ -103,13 +103,9 @@ namespace C1.Win.C1Input
             }
         }
 
-        public void BeginInit()
-        {
-        }
+        public void BeginInit() { }
 
-        public void EndInit()
-        {
-        }
+        public void EndInit() { }
 
         protected override void OnValidating(CancelEventArgs e)
         {
@@ -121,9 +117,16 @@ namespace C1.Win.C1Input
             }
             else
             {
-                MessageBox.Show(this, ErrorInfo.ErrorMessage, ErrorInfo.ErrorMessageCaption,
-                    MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 ShowValue();
+                // Shown once the focus has moved on: a modal box inside Validating leaves Mono's
+                // focus tracking inconsistent, so a later click on this box would not focus it.
+                // Skipped if the form has been closed meanwhile.
+                BeginInvoke(new Action(() =>
+                {
+                    if (Visible)
+                        MessageBox.Show(this, ErrorInfo.ErrorMessage, ErrorInfo.ErrorMessageCaption,
+                            MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }));
             }
         }
 

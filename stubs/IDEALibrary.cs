@@ -61,10 +61,15 @@ namespace IDEA.Library
 
         /// <summary>
         /// otevře stránku podpory programu (appSettings "WebSupport" v konfiguraci programu)
+        /// v prohlížeči systému; pod Mono na Linuxu přes xdg-open
         /// </summary>
         public static void ShowAppInfoOnWEB()
         {
-            Process.Start(ConfigurationManager.AppSettings["WebSupport"]);
+            string address = ConfigurationManager.AppSettings["WebSupport"];
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start("xdg-open", address);
+            else
+                Process.Start(address);
         }
 
         internal static T GetAttribute<T>(Assembly assembly) where T : Attribute
