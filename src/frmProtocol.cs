@@ -45,7 +45,6 @@ namespace LaborPAHs
 			this.butClose.Size = new Size(72, 24);
 			this.butClose.Text = "&Zavřít";
 
-			this.ActiveControl = this.butClose;
 			this.CancelButton = this.butClose;
 			this.ClientSize = new Size(592, 368);
 			this.Controls.Add(this.texProtocol);
