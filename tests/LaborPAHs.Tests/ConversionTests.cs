@@ -120,14 +120,12 @@ namespace LaborPAHs.Tests
             Assert.Throws<DirectoryNotFoundException>(() => conversion.Start());
 
             // A hidden sheet and a sheet without the captions add nothing, for either layout.
-            Write(_Analyse,
-                ("Notes", false, new[] { Row("Amount of samples", 2), Row("Naphthalene", 100) }),
-                ("S1", true, new[] { Row("Filename", "Calculated Amt", "Name", "Amount"), Row("S1", 100, "Naphthalene", 100) }));
+            object[] captions = Row("Filename", "Calculated Amt", "Name", "Amount");
+            Write(_Analyse, ("Notes", false, new[] { Row("Amount of samples", 2), Row("Naphthalene", 100) }),
+                ("Pyrene", false, new[] { captions, Row("S1", 100, "Pyrene", 100) }),
+                ("Anthracene", true, new[] { captions, Row("S1", 100, "Anthracene", 100) }));
             foreach (AnalyseFile analyseFile in new AnalyseFile[] { new AnalyseFileAgilent(_Analyse), new AnalyseFileFinnigan(_Analyse) })
-            {
-                Assert.Equal(0, analyseFile.ComponentColl.Count);
-                Assert.Empty(analyseFile.ValidItems);
-            }
+                Assert.Equal(new[] { "Pyrene" }, analyseFile.ComponentColl.Cast<Component>().Select(c => c.AnalyseName));
 
             // A receipt without one of its captions is an error that names it.
             Write(_Incom, ("Příjem", false, new[] { Row("Vzorek", "Stanice", "Paralelka", "Začátek expozice", "Typ vzorku") }));
