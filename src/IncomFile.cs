@@ -46,7 +46,7 @@ namespace Library
                     double objem;
                     double.TryParse(Convert.ToString(GetValue(sheet, rowIndex, colObjem), CultureInfo.InvariantCulture),
                         NumberStyles.Float, CultureInfo.InvariantCulture, out objem);
-                    m_ItemColl[vzorek] = new IncomItem(vzorek,
+                    m_ItemColl[vzorek] = new IncomItem(
                         Convert.ToString(GetValue(sheet, rowIndex, colStanice)).Trim(),
                         Convert.ToInt32(GetValue(sheet, rowIndex, colParalelka)),
                         Convert.ToDateTime(GetValue(sheet, rowIndex, colZacatekExpozice)),
@@ -101,20 +101,12 @@ namespace Library
     /// </summary>
     class IncomItem
     {
-        public IncomItem(string vzorek, string iSKOKodStanice, int paralelka, DateTime zacatekExpozice, string typVzorku, double objem) {
-            m_Vzorek = vzorek;
+        public IncomItem(string iSKOKodStanice, int paralelka, DateTime zacatekExpozice, string typVzorku, double objem) {
             m_ISKOKodStanice = iSKOKodStanice;
             m_Paralelka = paralelka;
             m_ZacatekExpozice = zacatekExpozice;
             m_TypVzorku = typVzorku;
             m_Objem = objem;
-        }
-
-        /// <summary>
-        /// identifikátor vzorku (jméno souboru s analýzou)
-        /// </summary>
-        public string Vzorek {
-            get { return m_Vzorek; }
         }
 
         /// <summary>
@@ -152,7 +144,6 @@ namespace Library
             get { return m_Objem; }
         }
 
-        private string m_Vzorek;
         private string m_ISKOKodStanice;
         private int m_Paralelka;
         private DateTime m_ZacatekExpozice;
