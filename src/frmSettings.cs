@@ -802,6 +802,8 @@ namespace LaborPAHs
 			if (destRow >= this.lisComponentColl.Rows.Fixed && destRow < this.lisComponentColl.Rows.Count)
 			{
 				this.lisComponentColl.Rows.Move(this.lisComponentColl.Row, destRow);
+				// Move leaves the current row at its old number; it follows the item to the next click.
+				this.lisComponentColl.Row = destRow;
 				this.EnableOk();
 
 				// zajistím, aby položka byla vždy vidět...

@@ -136,13 +136,17 @@ namespace LaborPAHs.Tests
                 Call(frm, "lisComponentColl_KeyDown", grid, new KeyEventArgs(Keys.Delete));
                 grid.CurrentCell = grid[0, 1];
                 Get<VScrollBar>(frm, "scbMover").Value = -1;
+                // Two clicks take the new row two places up.
+                grid.CurrentCell = grid[0, 2];
+                Get<VScrollBar>(frm, "scbMover").Value = -1;
+                Get<VScrollBar>(frm, "scbMover").Value = -1;
 
                 Get<C1FlexGrid>(frm, "lisExportColumnColl").Rows[1]["name"] = "STATION";
                 Get<C1NumericEdit>(frm, "texErrorCode").Value = -5;
                 Call(frm, "butOk_Click", null, EventArgs.Empty);
                 Assert.Equal(-5, frm.ErrCode);
             }
-            Assert.Equal(new[] { "Anthracene:A:0", "Pyrene:PYR:1", "benzo(a)pyren:BaP:2" }, Describe(componentColl));
+            Assert.Equal(new[] { "benzo(a)pyren:BaP:0", "Anthracene:A:1", "Pyrene:PYR:2" }, Describe(componentColl));
             Assert.Equal("STATION", exportColumnColl.GetColumnByKey("MP_CODE").Name);
 
             // The list as Form1 saves it loads back the same.
