@@ -17,46 +17,48 @@ namespace LaborPAHs
             : base(fileName)
         {
             C1XLBook book = new C1XLBook();
-            book.Load(fileName);
-            //předalokuje pro nejvyšší možný počet položek (pro každý list jeden řádek)
-            _ItemColl = new List<AnalyseItem>(book.Sheets.Count * book.Sheets[0].Rows.Count);
-            //nadefitelné složky
-            _ComponentColl = new ComponentColl();
+            try {
+                book.Load(fileName);
+                //předalokuje pro nejvyšší možný počet položek (pro každý list jeden řádek)
+                _ItemColl = new List<AnalyseItem>(book.Sheets.Count * book.Sheets[0].Rows.Count);
+                //nadefitelné složky
+                _ComponentColl = new ComponentColl();
 
-            int rowIndex;
-            XLSheet sheet;
+                int rowIndex;
+                XLSheet sheet;
 
-            foreach (XLSheet sht in book.Sheets) {
-                sheet = sht;
-                // Hidden sheets and sheets without the header cells come back with IsValid false
-                // and contribute no rows.
-                RowColAnalysesAgilent rowCol = new RowColAnalysesAgilent(sheet);
-                if (rowCol.IsValid) {
-                    for (rowIndex = rowCol.StartRow; rowIndex < rowCol.EndRow; rowIndex++) {
-                        // Columns are fixed per sheet by the header search in
-                        // RowColAnalysesAgilent; empty cells (null) are skipped and add nothing to
-                        // either collection.
-                        XLCell cell = sheet.GetCell(rowIndex, rowCol.ColComponentIndex);
-                        if (cell != null) {
-                            string componentName = Convert.ToString(cell.Value).Trim();
+                foreach (XLSheet sht in book.Sheets) {
+                    sheet = sht;
+                    // Hidden sheets and sheets without the header cells come back with IsValid false
+                    // and contribute no rows.
+                    RowColAnalysesAgilent rowCol = new RowColAnalysesAgilent(sheet);
+                    if (rowCol.IsValid) {
+                        for (rowIndex = rowCol.StartRow; rowIndex < rowCol.EndRow; rowIndex++) {
+                            // Columns are fixed per sheet by the header search in
+                            // RowColAnalysesAgilent; empty cells (null) are skipped and add nothing to
+                            // either collection.
+                            XLCell cell = sheet.GetCell(rowIndex, rowCol.ColComponentIndex);
+                            if (cell != null) {
+                                string componentName = Convert.ToString(cell.Value).Trim();
 
-                            // Every non-empty name row is registered as a component, even if the
-                            // item built from it is later rejected as invalid.
-                            _ComponentColl.Add(componentName);
-                            AnalyseItem item = new AnalyseItem(sheet, rowIndex, rowCol);
-                            if (item.IsValid) {
-                                _ItemColl.Add(item);
+                                // Every non-empty name row is registered as a component, even if the
+                                // item built from it is later rejected as invalid.
+                                _ComponentColl.Add(componentName);
+                                AnalyseItem item = new AnalyseItem(sheet, rowIndex, rowCol);
+                                if (item.IsValid) {
+                                    _ItemColl.Add(item);
+                                }
                             }
                         }
                     }
                 }
+
+                Protocol.Instance.AddNewLine();
+            } finally {
+                // The book is disposed only after all sheets are read, because the items keep working
+                // with the sheets while being built, and also when reading fails.
+                book.Dispose();
             }
-
-            Protocol.Instance.AddNewLine();
-
-            // The book is disposed only after all sheets are read, because the items keep working
-            // with the sheets while being built.
-            book.Dispose();
 
             Protocol.Instance.AddNewLine();
         }

@@ -46,11 +46,15 @@ namespace LaborPAHs
 			doc.XmlResolver = null;
 			try
 			{
-				// If Load throws, Close is not reached and the stream stays open until finalized,
-				// which can keep the file locked.
 				FileStream fs = new FileStream(fileName,FileMode.Open);
-				doc.Load(fs);
-				fs.Close();
+				try
+				{
+					doc.Load(fs);
+				}
+				finally
+				{
+					fs.Close();
+				}
 
 				// Yields "ComponentColl/Item", relative to the document node, so only Item
 				// elements directly under a root named ComponentColl are read. Any other root name
@@ -94,8 +98,14 @@ namespace LaborPAHs
 				// FileMode.Create truncates an existing file before writing. A failure during Save
 				// therefore leaves a partial or empty file in place.
 				FileStream fs = new FileStream(fileName,FileMode.Create);
-				doc.Save(fs);
-				fs.Close();
+				try
+				{
+					doc.Save(fs);
+				}
+				finally
+				{
+					fs.Close();
+				}
 			}
 			catch(Exception ex)
 			{

@@ -647,14 +647,16 @@ namespace LaborPAHs
 		private void butSettings_Click(object sender, System.EventArgs e)
 		{
 			this.Cursor = Cursors.WaitCursor;
-			frmSettings frm = new frmSettings(m_ComponentColl,m_ExportColumnColl,this.texAnalyseFile.Text,ErrCode,AnalyseFileType); 
-			if (frm.ShowDialog()==DialogResult.OK)
+			using (frmSettings frm = new frmSettings(m_ComponentColl,m_ExportColumnColl,this.texAnalyseFile.Text,ErrCode,AnalyseFileType))
 			{
-				// Saved only on OK: quantities go to the XML file, export columns and the error
-				// code to the user registry.
-				m_ComponentColl.Save(m_ComponentFileName);
-				m_ExportColumnColl.Save(MyRegistry.UserAppDataRegistry);
-				ErrCode = frm.ErrCode;
+				if (frm.ShowDialog()==DialogResult.OK)
+				{
+					// Saved only on OK: quantities go to the XML file, export columns and the error
+					// code to the user registry.
+					m_ComponentColl.Save(m_ComponentFileName);
+					m_ExportColumnColl.Save(MyRegistry.UserAppDataRegistry);
+					ErrCode = frm.ErrCode;
+				}
 			}
 			this.Cursor = Cursors.Default;
 		}
@@ -681,8 +683,10 @@ namespace LaborPAHs
 		{
 			// The protocol dialog gets the export file name without its folder or extension.
 			string message = Path.GetFileNameWithoutExtension(this.texExportFile.Text);
-			frmProtocol frm = new frmProtocol(message);
-			frm.ShowDialog();
+			using (frmProtocol frm = new frmProtocol(message))
+			{
+				frm.ShowDialog();
+			}
 		}
 
 		private void labWebSupport_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)

@@ -20,41 +20,44 @@ namespace Library
         public IncomFile(string fileName) {
             Protocol.Instance.AddMessage(string.Format("Načítání souboru s příjmem: '{0}'", fileName));
             C1XLBook book = new C1XLBook();
-            book.Load(fileName);
+            try {
+                book.Load(fileName);
 
-            XLSheet sheet = null;
-            foreach (XLSheet sht in book.Sheets) {
-                if (sht.Visible) {
-                    sheet = sht;
-                    break;
+                XLSheet sheet = null;
+                foreach (XLSheet sht in book.Sheets) {
+                    if (sht.Visible) {
+                        sheet = sht;
+                        break;
+                    }
                 }
-            }
 
-            // The other captions are searched only in the row of "Vzorek".
-            AnalyseFile.CellCoordinates cellVzorek = GetCaption(sheet, CaptionVzorek, 0, sheet.Rows.Count);
-            int headerRow = cellVzorek.RowIndex;
-            int colVzorek = cellVzorek.ColIndex;
-            int colStanice = GetCaption(sheet, CaptionStanice, headerRow, headerRow).ColIndex;
-            int colParalelka = GetCaption(sheet, CaptionParalelka, headerRow, headerRow).ColIndex;
-            int colZacatekExpozice = GetCaption(sheet, CaptionZacatekExpozice, headerRow, headerRow).ColIndex;
-            int colTypVzorku = GetCaption(sheet, CaptionTypVzorku, headerRow, headerRow).ColIndex;
-            int colObjem = GetCaption(sheet, CaptionObjem, headerRow, headerRow).ColIndex;
+                // The other captions are searched only in the row of "Vzorek".
+                AnalyseFile.CellCoordinates cellVzorek = GetCaption(sheet, CaptionVzorek, 0, sheet.Rows.Count);
+                int headerRow = cellVzorek.RowIndex;
+                int colVzorek = cellVzorek.ColIndex;
+                int colStanice = GetCaption(sheet, CaptionStanice, headerRow, headerRow).ColIndex;
+                int colParalelka = GetCaption(sheet, CaptionParalelka, headerRow, headerRow).ColIndex;
+                int colZacatekExpozice = GetCaption(sheet, CaptionZacatekExpozice, headerRow, headerRow).ColIndex;
+                int colTypVzorku = GetCaption(sheet, CaptionTypVzorku, headerRow, headerRow).ColIndex;
+                int colObjem = GetCaption(sheet, CaptionObjem, headerRow, headerRow).ColIndex;
 
-            for (int rowIndex = headerRow + 1; rowIndex < sheet.Rows.Count; rowIndex++) {
-                string vzorek = Convert.ToString(GetValue(sheet, rowIndex, colVzorek)).Trim();
-                if (vzorek.Length > 0) {
-                    double objem;
-                    double.TryParse(Convert.ToString(GetValue(sheet, rowIndex, colObjem), CultureInfo.InvariantCulture),
-                        NumberStyles.Float, CultureInfo.InvariantCulture, out objem);
-                    m_ItemColl[vzorek] = new IncomItem(
-                        Convert.ToString(GetValue(sheet, rowIndex, colStanice)).Trim(),
-                        Convert.ToInt32(GetValue(sheet, rowIndex, colParalelka)),
-                        Convert.ToDateTime(GetValue(sheet, rowIndex, colZacatekExpozice)),
-                        Convert.ToString(GetValue(sheet, rowIndex, colTypVzorku)).Trim(),
-                        objem);
+                for (int rowIndex = headerRow + 1; rowIndex < sheet.Rows.Count; rowIndex++) {
+                    string vzorek = Convert.ToString(GetValue(sheet, rowIndex, colVzorek)).Trim();
+                    if (vzorek.Length > 0) {
+                        double objem;
+                        double.TryParse(Convert.ToString(GetValue(sheet, rowIndex, colObjem), CultureInfo.InvariantCulture),
+                            NumberStyles.Float, CultureInfo.InvariantCulture, out objem);
+                        m_ItemColl[vzorek] = new IncomItem(
+                            Convert.ToString(GetValue(sheet, rowIndex, colStanice)).Trim(),
+                            Convert.ToInt32(GetValue(sheet, rowIndex, colParalelka)),
+                            Convert.ToDateTime(GetValue(sheet, rowIndex, colZacatekExpozice)),
+                            Convert.ToString(GetValue(sheet, rowIndex, colTypVzorku)).Trim(),
+                            objem);
+                    }
                 }
+            } finally {
+                book.Dispose();
             }
-            book.Dispose();
 
             Protocol.Instance.AddMessage(string.Format(" Počet vzorků v příjmu: {0}", m_ItemColl.Count));
             Protocol.Instance.AddNewLine();

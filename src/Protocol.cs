@@ -75,8 +75,14 @@ namespace LaborPAHs
 		public void Save(string fileName)
 		{
 			StreamWriter wr = File.CreateText(fileName);
-			wr.Write(m_StringBuilder.ToString());
-			wr.Close();
+			try
+			{
+				wr.Write(m_StringBuilder.ToString());
+			}
+			finally
+			{
+				wr.Close();
+			}
 		}
 
 		#endregion
