@@ -682,8 +682,8 @@ namespace LaborPAHs
 		private void butProtocol_Click(object sender, System.EventArgs e)
 		{
 			// The protocol dialog gets the export file name without its folder or extension.
-			string message = Path.GetFileNameWithoutExtension(this.texExportFile.Text);
-			using (frmProtocol frm = new frmProtocol(message))
+			string fileName = Path.GetFileNameWithoutExtension(this.texExportFile.Text);
+			using (frmProtocol frm = new frmProtocol(fileName))
 			{
 				frm.ShowDialog();
 			}

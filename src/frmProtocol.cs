@@ -9,7 +9,7 @@ namespace LaborPAHs
 	/// </summary>
 	public class frmProtocol : System.Windows.Forms.Form
 	{
-		private string m_Message;
+		private string m_FileName;
 		private System.Windows.Forms.TextBox texProtocol;
 		private System.Windows.Forms.Button butSave;
 		private System.Windows.Forms.Button butClose;
@@ -17,10 +17,10 @@ namespace LaborPAHs
 		/// <summary>
 		/// Konstruktor třídy
 		/// </summary>
-		/// <param name="message">navržené jméno souboru s protokolem</param>
-		public frmProtocol(string message)
+		/// <param name="fileName">navržené jméno souboru s protokolem</param>
+		public frmProtocol(string fileName)
 		{
-			m_Message = message;
+			m_FileName = fileName;
 
 			this.texProtocol = new System.Windows.Forms.TextBox();
 			this.texProtocol.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
@@ -64,7 +64,7 @@ namespace LaborPAHs
 			sfd.Filter = "Textové soubory|*.txt";
 			sfd.AddExtension = true;
 			sfd.OverwritePrompt = true;
-			sfd.FileName = m_Message;
+			sfd.FileName = m_FileName;
 			if (sfd.ShowDialog(this) == DialogResult.OK)
 			{
 				Protocol.Instance.Save(sfd.FileName);
