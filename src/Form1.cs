@@ -532,9 +532,9 @@ namespace LaborPAHs
 			this.Text = string.Format("{0}",MyAssembly.GetAssemblyTitle());
 			this.helpProvider1.HelpNamespace = MyAssembly.GetHelpNameSpace();
 
-			foreach (AnalyseFile.AnalyseFileTypeEnum func in Enum.GetValues(typeof(AnalyseFile.AnalyseFileTypeEnum)))
+			foreach (AnalyseFile.AnalyseFileTypeEnum fileType in Enum.GetValues(typeof(AnalyseFile.AnalyseFileTypeEnum)))
 			{
-				this.comAnalyseFileType.Items.Add(func);
+				this.comAnalyseFileType.Items.Add(fileType);
 			}
 			this.comAnalyseFileType.SelectedItem = AnalyseFile.AnalyseFileTypeEnum.Finnigan;
 
