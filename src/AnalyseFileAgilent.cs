@@ -25,10 +25,8 @@ namespace LaborPAHs
                 _ComponentColl = new ComponentColl();
 
                 int rowIndex;
-                XLSheet sheet;
 
-                foreach (XLSheet sht in book.Sheets) {
-                    sheet = sht;
+                foreach (XLSheet sheet in book.Sheets) {
                     // Hidden sheets and sheets without the header cells come back with IsValid false
                     // and contribute no rows.
                     RowColAnalysesAgilent rowCol = new RowColAnalysesAgilent(sheet);
