@@ -148,7 +148,6 @@ namespace LaborPAHs
 			// IsExists first when duplicates are possible.
 			m_ItemColl.Add(component.AnalyseName,component);
 		}
-		//при смене файла полностью заменяем содержимое коллекции
 		public void Update(ComponentColl componentColl)
 		{
 			// Contents are replaced entirely, not merged; items missing from the argument are
