@@ -447,7 +447,7 @@ namespace LaborPAHs
 			row["AnalyseName"] = "<nová veličina>";
 			row["ISKOName"] = string.Empty;
 			this.lisComponentColl.StartEditing(row.Index, 0);
-			this.ShowComponentButton();
+			this.EnableComponentButtons();
 			this.EnableOk();
 		}
 
@@ -460,7 +460,7 @@ namespace LaborPAHs
 			if (lisComponentColl.Row > 0)
 			{
 				lisComponentColl.Rows.Remove(lisComponentColl.Row);
-				this.ShowComponentButton();
+				this.EnableComponentButtons();
 				this.EnableOk();
 			}
 		}
@@ -487,7 +487,7 @@ namespace LaborPAHs
 				row["AnalyseName"] = comp.AnalyseName;
 				row["ISKOName"] = comp.ISKOName;
 			}
-			ShowComponentButton();
+			EnableComponentButtons();
 		}
 
 		/// <summary>
@@ -734,7 +734,7 @@ namespace LaborPAHs
 						MessageBox.Show(this, "Nebyly nalezeny žádné nové veličiny.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
 					}
 				}
-				this.ShowComponentButton();
+				this.EnableComponentButtons();
 				this.Cursor = Cursors.Default;
 			}
 		}
@@ -778,7 +778,7 @@ namespace LaborPAHs
 		/// <summary>
 		/// Funkce, která nastaví povolení(a)/zakázání(z) tlačitek Odstranit a Změň pořadí pro zobrazení kolekce Veličinu
 		/// </summary>
-		private void ShowComponentButton()
+		private void EnableComponentButtons()
 		{
 			this.butRemoveComponent.Enabled = this.lisComponentColl.Row >= this.lisComponentColl.Rows.Fixed;
 			// Moving needs at least two data rows besides the header.
